@@ -9,13 +9,14 @@ stubs/ptyserial.so with LD_PRELOAD in the program) and keeps a slave descriptor 
 so bytes wait across the program's close and reopen of the port. Bytes that arrive while the
 program's port is at another rate than the camera's are lost, as on a real line.
 Exposures last their time in milliseconds and make images of a sky with a few stars; each image
-sent is written beside the link too (COM1.raw), as 16-bit little-endian pixels."""
+sent is written beside the link too (COM1.raw), as 16-bit little-endian pixels. After "P" it acts
+as the boot loader, and writes the firmware it takes beside the link (COM1.bin)."""
 import argparse, os, pty, random, select, struct, sys, termios, time, tty
 from functools import reduce
 
 RATES = [9600, 19200, 38400, 57600, 115200, 230400, 460800]
 SPEEDS = {getattr(termios, "B%d" % rate): rate for rate in RATES}
-COMMAND_LENGTHS = dict(zip(b"EBTtASUXDFVrg", [1, 2, 6, 2, 1, 6, 2, 1, 1, 1, 1, 1, 2]))
+COMMAND_LENGTHS = dict(zip(b"EBTtASUXDFVrgP", [1, 2, 6, 2, 1, 6, 2, 1, 1, 1, 1, 1, 2, 1]))
 WIDTH, HEIGHT, BIAS, NOISE = 640, 480, 100, 3
 
 
@@ -125,6 +126,33 @@ class Camera:
             self.send(self.options.serial.encode())
         elif name == "g":
             self.heater = command[1]
+        elif name == "P":
+            self.boot_loader()
+            self.rate, self.received = self.options.baud, bytearray()
+
+    def boot_loader(self):
+        """Talks at 9600 once the program has reopened the port: "#", then "5" gets the version, "N"
+        leaves, "Y" takes the firmware until the bytes stop. Its version is the 2 bytes at 1536."""
+        while self.port_rate() != 9600:
+            time.sleep(0.01)
+        self.send(b"#")
+        firmware = None
+        while firmware is None or select.select([self.master], [], [], 0.5)[0]:
+            data = os.read(self.master, 65536)
+            if firmware is not None:
+                firmware += data
+                continue
+            for i, byte in enumerate(data):
+                if byte == ord("5"):
+                    self.send(struct.pack(">H", self.version))
+                elif byte == ord("N"):
+                    return
+                elif byte == ord("Y"):
+                    firmware = bytearray(data[i + 1:])
+                    break
+        with open(self.options.link + ".bin", "wb") as binary:
+            binary.write(firmware)
+        self.version = struct.unpack(">H", firmware[1536:1538])[0]
 
     def expose(self):
         exposure, now = self.exposure, time.time()
