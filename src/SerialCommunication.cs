@@ -496,9 +496,7 @@ namespace CyraTro
                         System.Threading.Thread.Sleep(1000);
                         if (bw.CancellationPending) break;
                     }
-                    // This break leaves the outer loop and reports success even though the image
-                    // is incomplete.
-                    if (bw.CancellationPending) break;
+                    if (bw.CancellationPending) { mySerialPort.Write("S"); mySerialPort.ReadTimeout = DefaultTimeOut; BackgroundLogger.LogMessage("Stopping image transfer."); return false; }
                     WriteWCheckSum("X");
                     TotalCount = 0;
                     NumConsecutiveTimeouts = 0;
@@ -555,7 +553,7 @@ namespace CyraTro
                             System.Threading.Thread.Sleep(1000);
                             if (bw.CancellationPending) break;
                         }
-                        if (bw.CancellationPending) break;
+                        if (bw.CancellationPending) { mySerialPort.Write("S"); mySerialPort.ReadTimeout = DefaultTimeOut; BackgroundLogger.LogMessage("Stopping image transfer."); return false; }
                         if (mySerialPort.IsOpen)
                         {
                             try

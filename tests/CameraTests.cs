@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using Xunit;
 
 namespace CyraTro.Tests
@@ -82,6 +83,20 @@ namespace CyraTro.Tests
                 Assert.Equal(320, SerialCommunication.NumXPixels());
                 Assert.Equal(240, SerialCommunication.NumYPixels());
                 Assert.Equal(Camera.Image, SerialCommunication.myBBuffer.Take(320 * 240 * 2));
+            }
+        }
+
+        [Fact]
+        public void CancelsDuringTheRestartWait()
+        {
+            using (new Camera("--silent-from 3"))
+            {
+                Assert.True(Camera.Open());
+                Camera.Expose(100, 0);
+                Stopwatch Watch = new Stopwatch();
+                // Three timeouts of about 0.6 s, then a 30 s wait before the restart.
+                Assert.False(Camera.Transfer(bw => { Thread.Sleep(5000); bw.CancelAsync(); Watch.Start(); }));
+                Assert.True(Watch.ElapsedMilliseconds < 2000);
             }
         }
 
