@@ -441,6 +441,7 @@ namespace CyraTro
                     catch
                     {
                         ReadTimeout = true;
+                        TotalCount -= ByteCount; // The packet is asked for again, into the same place.
                     }
                 }
                 else
@@ -854,9 +855,10 @@ namespace CyraTro
 		{ get
 			{ WriteWCheckSum("r");
 				do  {} while (mySerialPort.BytesToWrite != 0); // Wait until the command is sent.
-				// This spins without a timeout until at least 10 bytes have arrived, then returns
-				// everything buffered.
-				do  {} while (mySerialPort.BytesToRead < 10); // Wait for the complete reply.
+				// This waits, up to the read timeout, until at least 10 bytes have arrived, then
+				// returns everything buffered.
+				Stopwatch ReplyTimer = Stopwatch.StartNew();
+				do  { if (ReplyTimer.ElapsedMilliseconds > mySerialPort.ReadTimeout) throw new TimeoutException(); } while (mySerialPort.BytesToRead < 10); // Wait for the complete reply.
 				string serialnum = mySerialPort.ReadExisting();
 				return serialnum;
 			}
@@ -887,7 +889,7 @@ namespace CyraTro
 				else
 					return;
 			}
-			catch {  return; }
+			catch (Exception E) { MessageBox.Show(owner, E.Message, "SG-4 Reprogram Firmware", MessageBoxButtons.OK, MessageBoxIcon.Stop); return; }
             ReprogramSpecificFirmware(owner, COMPort, fs);
         }
 
@@ -908,6 +910,8 @@ namespace CyraTro
             if (s != "FileFormat     =\"LANTATIX BF2\"    ")
             {
                 MessageBox.Show(owner, "Invalid file format.", "SG-4 Reprogram Firmware", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                fs.Close();
+                RB.Hide();
                 return;
             }
             long binOffset = 0;
@@ -923,6 +927,8 @@ namespace CyraTro
                     if (s.Substring(16, 6) != "\"SG-4\"")
                     {
                         MessageBox.Show(owner, "BF2 file not for the SG-4.", "SG-4 Reprogram Firmware", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                        fs.Close();
+                        RB.Hide();
                         return;
                     }
                 }
@@ -970,6 +976,9 @@ namespace CyraTro
                 if (c != '#')
                 {
                     MessageBox.Show(owner, "Unexpected character "+c);
+                    SP.Close();
+                    fs.Close();
+                    RB.Hide();
                     return;
                 }
                 SP.Write("5"); // Test command
@@ -1000,7 +1009,7 @@ namespace CyraTro
                     }
             }
             catch
-            { MessageBox.Show(owner, "Cannot talk to camera.  Please check your serial port setup.", "SG-4 Reprogram Firmware", MessageBoxButtons.OK); RB.Hide(); return; }
+            { MessageBox.Show(owner, "Cannot talk to camera.  Please check your serial port setup.", "SG-4 Reprogram Firmware", MessageBoxButtons.OK); SP.Close(); fs.Close(); RB.Hide(); return; }
 
             // "Y" confirms the upload. On both "decline" paths above, "N" is sent before closing.
             SP.Write("Y");

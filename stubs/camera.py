@@ -34,7 +34,7 @@ class Camera:
         self.stars = [(self.sky.uniform(40, WIDTH - 40), self.sky.uniform(40, HEIGHT - 40), self.sky.uniform(2000, 20000))
                       for i in range(5)]
         self.received = bytearray()
-        self.await_test = self.reports = self.bad_packet_sent = False
+        self.await_test = self.reports = self.bad_packet_sent = self.check_sum_lost = False
         self.exposure = self.packets = self.image = None
         self.frame, self.centroid = [], (0.0, 0.0)
         self.sub_frame = (4, 4, 31)
@@ -135,7 +135,7 @@ class Camera:
         leaves, "Y" takes the firmware until the bytes stop. Its version is the 2 bytes at 1536."""
         while self.port_rate() != 9600:
             time.sleep(0.01)
-        self.send(b"#")
+        self.send(self.options.boot_char.encode())
         firmware = None
         while firmware is None or select.select([self.master], [], [], 0.5)[0]:
             data = os.read(self.master, 65536)
@@ -214,6 +214,10 @@ class Camera:
         if self.packet == self.options.bad_packet and not self.bad_packet_sent:
             self.bad_packet_sent = True
             check_sum ^= 1
+        if self.packet == self.options.lost_check_sum and not self.check_sum_lost:
+            self.check_sum_lost = True
+            self.send(data)
+            return
         self.send(data + bytes([check_sum]))
 
 
@@ -225,5 +229,7 @@ if __name__ == "__main__":
     parser.add_argument("--serial", default="SN00012345", help="serial number, at least 10 characters")
     parser.add_argument("--seed", type=int, default=1, help="seed of the sky and the noise")
     parser.add_argument("--bad-packet", type=int, default=-1, help="send this image packet once with a wrong check sum")
+    parser.add_argument("--lost-check-sum", type=int, default=-1, help="send this image packet once without its check sum")
     parser.add_argument("--silent-from", type=int, default=sys.maxsize, help="send no image packet from this one on")
+    parser.add_argument("--boot-char", default="#", help="the boot loader's first character")
     Camera(parser.parse_args()).run()

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace CyraTro.Tests
@@ -72,10 +73,12 @@ namespace CyraTro.Tests
             }
         }
 
-        [Fact]
-        public void ResendsAPacketWithABadCheckSum()
+        [Theory]
+        [InlineData("--bad-packet 3")]
+        [InlineData("--lost-check-sum 3")]
+        public void ResendsABrokenPacket(string Options)
         {
-            using (Camera Camera = new Camera("--bad-packet 3"))
+            using (Camera Camera = new Camera(Options))
             {
                 Assert.True(Camera.Open());
                 Camera.Expose(100, 2);
@@ -148,6 +151,17 @@ namespace CyraTro.Tests
                 Assert.True(Camera.Open());
                 Assert.Equal(VersionText, SerialCommunication.VersionNumberString());
                 Assert.Equal("SN98765432", SerialCommunication.SerialNumber);
+            }
+        }
+
+        [Fact]
+        public void SerialNumberFailsOnAShortReply()
+        {
+            using (new Camera("--serial SN123"))
+            {
+                Assert.True(Camera.Open());
+                Task<string> Read = Task.Run(() => SerialCommunication.SerialNumber);
+                Assert.Throws<AggregateException>(() => Read.Wait(5000));
             }
         }
     }

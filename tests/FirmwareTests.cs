@@ -34,22 +34,43 @@ namespace CyraTro.Tests
             }
         }
 
+        /// <summary>Closes each message box that ReprogramSpecificFirmware shows, as a user would.</summary>
+        static Timer MessageBoxCloser()
+        {
+            Timer CloseMessageBox = new Timer { Interval = 200 };
+            CloseMessageBox.Tick += (sender, e) =>
+            {
+                foreach (Form Open in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                    Open.Close();
+            };
+            CloseMessageBox.Start();
+            return CloseMessageBox;
+        }
+
         [Fact]
         public void RefusesAFileForAnotherProduct()
         {
             using (new Camera("--version 0x0115"))
             using (Form Owner = new Form())
-            using (Timer CloseMessageBox = new Timer { Interval = 200 })
+            using (MessageBoxCloser())
             {
                 Assert.True(Camera.Open());
-                CloseMessageBox.Tick += (sender, e) =>
-                {
-                    foreach (Form Open in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
-                        Open.Close();
-                };
-                CloseMessageBox.Start();
                 SerialCommunication.ReprogramSpecificFirmware(Owner, 1, new MemoryStream(Bf2File("XX-9", 0x0120)));
                 Assert.Equal("V1.21", SerialCommunication.VersionNumberString());
+            }
+        }
+
+        [Fact]
+        public void ReleasesTheFileOnAnUnexpectedBootLoaderReply()
+        {
+            using (new Camera("--boot-char ?"))
+            using (Form Owner = new Form())
+            using (MessageBoxCloser())
+            {
+                MemoryStream File = new MemoryStream(Bf2File("SG-4", 0x0120));
+                Assert.True(Camera.Open());
+                SerialCommunication.ReprogramSpecificFirmware(Owner, 1, File);
+                Assert.False(File.CanRead);
             }
         }
     }
