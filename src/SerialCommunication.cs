@@ -241,8 +241,8 @@ namespace CyraTro
         /// <param name="Enabled">true = Status reporting enabled.</param>
         public static void ExposureStatusReporting(bool Enabled)
 		{
-			byte[] WriteData = {(byte)'t',(byte)0};
-            if (Enabled) WriteData[1] = (byte)0xFF;
+			byte[] WriteData = {(byte)'t',0};
+            if (Enabled) WriteData[1] = 0xFF;
 			WriteWCheckSum(WriteData,2);
             // The input buffer is cleared so that status bytes already queued are not read as
             // replies to later commands.
@@ -304,9 +304,9 @@ namespace CyraTro
 			// repeatedly.
 			if (Count != 1) return ExposureStatus.NoStatus;
             RecivedByte = ReadData[0];
-            if (ReadData[0] == (byte)'E') return ExposureStatus.Exposure160msElapsed;
-            if (ReadData[0] == (byte)'R') return ExposureStatus.ReadoutInProgress;
-            if (ReadData[0] == (byte)'D') return ExposureStatus.ExposureDone;
+            if (ReadData[0] == 'E') return ExposureStatus.Exposure160msElapsed;
+            if (ReadData[0] == 'R') return ExposureStatus.ReadoutInProgress;
+            if (ReadData[0] == 'D') return ExposureStatus.ExposureDone;
             return ExposureStatus.Unknown;
 		}
 
@@ -598,8 +598,8 @@ namespace CyraTro
             } while (TotalCount != MaxTotalBytes);
 
             TransferTimer.Stop();
-            double BytesPerSecond = (double)MaxTotalBytes / TransferTimer.Elapsed.TotalSeconds;
-            double BitsPerSecond = BytesPerSecond * (double)8;
+            double BytesPerSecond = MaxTotalBytes / TransferTimer.Elapsed.TotalSeconds;
+            double BitsPerSecond = BytesPerSecond * 8;
             String TransferString;
             TransferString = "Transfer completed in "+ TransferTimer.Elapsed.TotalSeconds +" seconds.\n";
             TransferString +="Transfer rate of "+BytesPerSecond+" bytes/second.\n";
@@ -693,8 +693,7 @@ namespace CyraTro
 			return TempV;
 		}
 		public static string VersionNumberString()
-		{ ushort TempV = VersionNumber();
-			return VersionNumberToString(TempV);
+		{ return VersionNumberToString(VersionNumber());
 		}
 		private static string VersionNumberToString(ushort VNum)
 		{
@@ -726,10 +725,9 @@ namespace CyraTro
         /// <returns>true if the camera echoed the check sum.</returns>
         private static bool WriteWCheckSum(string WriteData)
         {
-            char[] chars = WriteData.ToCharArray();
             byte[] codes = new byte[WriteData.Length];
             for (int i = 0; i < WriteData.Length; i++)
-                codes[i] = (byte)chars[i];
+                codes[i] = (byte)WriteData[i];
             return WriteWCheckSum(codes, WriteData.Length);
         }
         private static bool WriteWCheckSum(byte[] WriteData, int Count)
@@ -739,7 +737,7 @@ namespace CyraTro
             // 0x100 cannot be returned by ReadByte, so it never matches a 7-bit check sum. This
             // makes the loop repeat until a real echo arrives or five attempts are spent.
             int Response = 0x100;
-            CheckSum[0] = (byte)0x00;
+            CheckSum[0] = 0x00;
             int i = 0;
             
             // Compute the checksum
@@ -838,8 +836,8 @@ namespace CyraTro
             byte[] WriteData = new byte[2];
 
             WriteData[0] = (byte)'g';
-            if (State) WriteData[1] = (byte)1;
-            else WriteData[1] = (byte)0;
+            if (State) WriteData[1] = 1;
+            else WriteData[1] = 0;
 			if (!WriteWCheckSum(WriteData,2))
 			{	return false;
 			}
@@ -859,8 +857,7 @@ namespace CyraTro
 				// returns everything buffered.
 				Stopwatch ReplyTimer = Stopwatch.StartNew();
 				do  { if (ReplyTimer.ElapsedMilliseconds > mySerialPort.ReadTimeout) throw new TimeoutException(); } while (mySerialPort.BytesToRead < 10); // Wait for the complete reply.
-				string serialnum = mySerialPort.ReadExisting();
-				return serialnum;
+				return mySerialPort.ReadExisting();
 			}
 		}
 
@@ -902,7 +899,7 @@ namespace CyraTro
 			RB.Left = owner2.Left + owner2.Width / 2 - RB.Width / 2;  
 			RB.Show(owner2);
 
-            string s = "";
+            string s;
             TextReader tr = new StreamReader(fs);
             s = tr.ReadLine();
             // The first line must match exactly, including its padding spaces. The value of each
@@ -933,7 +930,6 @@ namespace CyraTro
                     }
                 }
             } while (!s.StartsWith("End"));
-            long bfLength = fs.Length - binOffset;
             // The firmware version is the 2 big-endian bytes 1536 bytes past the binary offset.
             // They are compared with the version the boot loader reports.
             fs.Seek(1536 + binOffset, SeekOrigin.Begin);
