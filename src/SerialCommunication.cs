@@ -892,12 +892,12 @@ namespace CyraTro
 
         public static void ReprogramSpecificFirmware(IWin32Window owner, byte COMPort, System.IO.Stream fs)
         { 
-			Form owner2 = (Form)owner;
+			Form OwnerForm = (Form)owner;
 			Reprogram RB = new Reprogram();
 			RB.StartPosition = FormStartPosition.Manual;
-			RB.Top = owner2.Top + owner2.Height / 2 - RB.Height / 2;
-			RB.Left = owner2.Left + owner2.Width / 2 - RB.Width / 2;  
-			RB.Show(owner2);
+			RB.Top = OwnerForm.Top + OwnerForm.Height / 2 - RB.Height / 2;
+			RB.Left = OwnerForm.Left + OwnerForm.Width / 2 - RB.Width / 2;  
+			RB.Show(OwnerForm);
 
             string s;
             TextReader tr = new StreamReader(fs);
